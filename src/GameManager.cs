@@ -64,7 +64,7 @@ public class GameManager : MonoBehaviour
     private void initializeEnemy()
     {
         // get random enemy
-        ChangeCharacter enemyToChange = EnemyFactory.getRandomEnemy();
+        ENEMY_TYPE enemyToChange = EnemyFactory.getRandomEnemy();
         // initialize enemy
         battleManager.enemy.initialize(enemyToChange);
     }

@@ -1,0 +1,79 @@
+// Stand-in for Firebase Realtime Database (Firebase.Database), a server that can't be had here: a
+// small working replacement that keeps the tree in database.json in the folder FIREBASE_DATA_DIR.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+
+namespace Firebase.Database
+{
+    public sealed class FirebaseDatabase
+    {
+        public static FirebaseDatabase DefaultInstance { get; } = new FirebaseDatabase();
+        public DatabaseReference RootReference { get { return new DatabaseReference(new string[0]); } }
+
+        internal static string File
+        {
+            get
+            {
+                string folder = Environment.GetEnvironmentVariable("FIREBASE_DATA_DIR");
+                if (string.IsNullOrEmpty(folder))
+                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "card-battle", "firebase");
+                Directory.CreateDirectory(folder);
+                return Path.Combine(folder, "database.json");
+            }
+        }
+    }
+
+    public sealed class DatabaseReference
+    {
+        readonly string[] path;
+        internal DatabaseReference(string[] path) { this.path = path; }
+
+        public DatabaseReference Child(string pathString) { return new DatabaseReference(path.Append(pathString).ToArray()); }
+
+        // Replaces the node at this path with the JSON's tree.
+        public Task SetRawJsonValueAsync(string json)
+        {
+            string file = FirebaseDatabase.File;
+            JsonObject root = System.IO.File.Exists(file) ? JsonNode.Parse(System.IO.File.ReadAllText(file)).AsObject() : new JsonObject();
+            JsonObject node = root;
+            foreach (string name in path.Take(path.Length - 1))
+            {
+                if (!(node[name] is JsonObject next)) node[name] = next = new JsonObject();
+                node = next;
+            }
+            node[path[path.Length - 1]] = JsonNode.Parse(json);
+            System.IO.File.WriteAllText(file, root.ToJsonString());
+            return Task.CompletedTask;
+        }
+
+        public Task<DataSnapshot> GetValueAsync()
+        {
+            string file = FirebaseDatabase.File;
+            JsonNode node = System.IO.File.Exists(file) ? JsonNode.Parse(System.IO.File.ReadAllText(file)) : null;
+            foreach (string name in path) node = (node as JsonObject)?[name];
+            return Task.FromResult(new DataSnapshot(node));
+        }
+    }
+
+    public sealed class DataSnapshot
+    {
+        readonly JsonNode node;
+        internal DataSnapshot(JsonNode node) { this.node = node; }
+
+        // Null where there is nothing; numbers and strings as stored.
+        public object Value
+        {
+            get
+            {
+                if (node is JsonValue value)
+                    return value.TryGetValue(out long number) ? number : value.TryGetValue(out double real) ? real : (object)value.ToString();
+                return node;
+            }
+        }
+
+        public DataSnapshot Child(string path) { return new DataSnapshot((node as JsonObject)?[path]); }
+    }
+}
