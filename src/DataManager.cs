@@ -76,6 +76,11 @@ public static class DataManager
 
     public static void writePlayerStatsToFirebase(PlayerStats playerStats)
     {
+        if (!isConnected)
+        {
+            Debug.Log("*** Not connected to firebase, the stats are not written to the database ***");
+            return;
+        }
         // Stamping the time before the write makes this copy win the next timestamp comparison in
         // synchronizeData.
         playerStats.t = getEpochTimestamp();
@@ -174,8 +179,7 @@ public static class DataManager
         ProcessPlayerStats processPlayerStats = delegate(PlayerStats firebaseStats) {
             PlayerStats statsToUse = saveFileStats;
             Debug.Log("Firebase timestamp: " + firebaseStats.t + " AND Savefile " + saveFileStats.t);
-            // Equal timestamps fall to the last branch, which hands back fresh defaults instead of
-            // either copy.
+            // Equal timestamps are the same write, so the save file's copy is kept.
             if (saveFileStats.t > firebaseStats.t)
             {
                 Debug.Log("Firebase data is older, overwrite from savefile" );
@@ -186,9 +190,6 @@ public static class DataManager
                 Debug.Log("Savegame data is older, overwrite from firebase");
                 DataManager.writePlayerStatsToSavefile(firebaseStats);
                 statsToUse = firebaseStats;
-            }
-            else {
-                statsToUse = new PlayerStats();
             }
             onFinish(statsToUse);
         };
@@ -217,8 +218,9 @@ public static class DataManager
         PlayerStats saveFileStats = readPlayerStatsFromSavefile();
 
         ProcessPlayerStats processPlayerStats = delegate(PlayerStats firebaseStats) {
-            // level is not merged, so the result keeps the default level 1.
             PlayerStats finalStats = new PlayerStats();
+
+            finalStats.level = firebaseStats.level > saveFileStats.level ? firebaseStats.level : saveFileStats.level;
 
             finalStats.damageLevel = firebaseStats.damageLevel > saveFileStats.damageLevel ? firebaseStats.damageLevel : saveFileStats.damageLevel;
             finalStats.healthLevel = firebaseStats.healthLevel > saveFileStats.healthLevel ? firebaseStats.healthLevel : saveFileStats.healthLevel;

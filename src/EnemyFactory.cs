@@ -55,8 +55,7 @@ public class EnemyFactory : ScriptableObject
 
     public static EnemyDescription CreateEnemyRandom(int level)
     {
-        // The level argument is ignored; random enemies always get level 1 health.
-        return CreateEnemy(getRandomEnemy(), 1);
+        return CreateEnemy(getRandomEnemy(), level);
     }
 
 

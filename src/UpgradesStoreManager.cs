@@ -253,7 +253,8 @@ public static class UpgradesStoreManager
             level = ProvisionManager.getPlayerLevel(),
             magicalDefenseLevel = getMagicalDefenseLevel(),
             physicalDefenseLevel = getPhysicalDefenseLevel(),
-            elementalDefenseLevel = getElementalDefenseLevel()
+            elementalDefenseLevel = getElementalDefenseLevel(),
+            playerEconomy = new DataStructures.PlayerEconomy { gold = ProvisionManager.getGold(), emeralds = ProvisionManager.getEmeralds() }
         };
     }
 
