@@ -75,6 +75,12 @@ public sealed class Device
         File.WriteAllText(Path.Combine(Folder, "playerStats.dat"), JsonUtility.ToJson(stats));
     }
 
+    /// <summary>Sets the flags of a device that has run the game, and synced it when signed in.</summary>
+    public void Flags(bool synced)
+    {
+        File.WriteAllText(Path.Combine(Folder, "PlayerPrefs.json"), synced ? "{\"initialized\":1,\"databaseInitialized\":1}" : "{\"initialized\":1}");
+    }
+
     public static PlayerStats Stats(int level = 1, int gold = 0, int emeralds = 0, int damageLevel = 1, int healthLevel = 1, int t = 100)
     {
         return new PlayerStats { level = level, damageLevel = damageLevel, healthLevel = healthLevel, t = t, playerEconomy = new PlayerEconomy { gold = gold, emeralds = emeralds } };

@@ -45,7 +45,7 @@ public class StartupTests
         Device device = new Device(Account);
         device.Save(Device.Stats(level: 12, gold: 30, emeralds: 2, damageLevel: 3));
         device.WriteTree("{\"playersStats\":{\"g42\":" + UnityEngine.JsonUtility.ToJson(Device.Stats(level: 5, gold: 50, emeralds: 1, healthLevel: 4)) + "}}");
-        File.WriteAllText(Path.Combine(device.Folder, "PlayerPrefs.json"), "{\"initialized\":1}");
+        device.Flags(synced: false);
         string output = device.Run("wait 1", "show");
 
         Assert.Contains("database syncrhonization never happened", output);
@@ -62,7 +62,7 @@ public class StartupTests
     public void SyncKeepsTheNewerCopyAndOverwritesTheOlderSide()
     {
         Device device = new Device(Account);
-        File.WriteAllText(Path.Combine(device.Folder, "PlayerPrefs.json"), "{\"initialized\":1,\"databaseInitialized\":1}");
+        device.Flags(synced: true);
         device.Save(Device.Stats(gold: 10, t: 100));
         device.WriteTree("{\"playersStats\":{\"g42\":" + UnityEngine.JsonUtility.ToJson(Device.Stats(gold: 90, t: 200)) + "}}");
         string output = device.Run("wait 1", "show");

@@ -75,11 +75,12 @@ namespace UnityEngine
                         b.started = true;
                         Send(b, "Start");
                     }
-                foreach (MonoBehaviour b in behaviours.ToList()) if (b.started && IsActive(b)) Send(b, "Update");
+                // Behaviours switched on during the pass get their first Update next frame.
+                foreach (MonoBehaviour b in behaviours.Where(b => b.started && IsActive(b)).ToList()) if (IsActive(b)) Send(b, "Update");
                 foreach (Coroutine c in coroutines.ToList())
                     if (!c.stopped && c.lastFrame < frame && c.Ready(time)) { c.lastFrame = frame; Step(c); }
                 coroutines.RemoveAll(c => c.done || c.stopped);
-                foreach (MonoBehaviour b in behaviours.ToList()) if (b.started && IsActive(b)) Send(b, "LateUpdate");
+                foreach (MonoBehaviour b in behaviours.Where(b => b.started && IsActive(b)).ToList()) if (IsActive(b)) Send(b, "LateUpdate");
                 foreach (Animator a in animators.ToList()) if (a.gameObject.live && a.gameObject.activeInHierarchy) a.Advance(deltaTime);
                 foreach (Object o in destroyQueue.ToList()) DestroyNow(o);
                 destroyQueue.Clear();
