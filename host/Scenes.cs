@@ -179,7 +179,7 @@ public static class Scenes
         HealthStickAnimator stick = playerObject.AddComponent<HealthStickAnimator>();
         stick.healthManager = player.healthManager;
         stick.HealthFluid = Renderer(Obj("HealthFluid", playerObject), "HealthFluid").transform;
-        stick.minY = -100;
+        stick.maxY = -100;
         stick.number = Label("PlayerHealth", playerObject, "");
 
         // The enemy stays at the origin so that its card's moves keep exact world positions.

@@ -18,6 +18,8 @@ public class BattleTests
         Assert.Matches("EnemyBody: \\[(Poring|Cubito|Trinomio|Rombin)OnField\\]", show);
         Assert.Contains("EnemyLifeBar fill: 1.00", show);
         Assert.Equal(3, Regex.Matches(show, "CardName: ").Count);
+        Assert.Matches("CardName: \\w+\nCardDifficulty: \\d\nCardLogo: \\[\\w+\\]\nCardElement\\d: \\[\\w+\\]", show);
+        Assert.Equal(3, Regex.Matches(show, "Gizmo: wire cube").Count);
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The game in this process, on the scenes that the start builds: booted once through "Loading",
-/// signed in, with its own device and database folders.
+/// signed in, with its own device and database folders; each opening starts from reset upgrades.
 /// </summary>
 public static class Scene
 {
@@ -24,6 +24,7 @@ public static class Scene
             SceneManager.LoadScene("Loading");
             Frames(30);
         }
+        UpgradesStoreManager.ResetAllUpgrades();
         SceneManager.LoadScene(name);
         Frames(2);
     }
