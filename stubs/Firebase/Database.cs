@@ -1,6 +1,5 @@
 // Stand-in for Firebase Realtime Database (Firebase.Database), a server that can't be had here: a
 // small working replacement that keeps the tree in database.json in the folder FIREBASE_DATA_DIR.
-using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -15,14 +14,7 @@ namespace Firebase.Database
 
         internal static string File
         {
-            get
-            {
-                string folder = Environment.GetEnvironmentVariable("FIREBASE_DATA_DIR");
-                if (string.IsNullOrEmpty(folder))
-                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "card-battle", "firebase");
-                Directory.CreateDirectory(folder);
-                return Path.Combine(folder, "database.json");
-            }
+            get { return Path.Combine(UnityEngine.Application.SettingFolder("FIREBASE_DATA_DIR", "firebase"), "database.json"); }
         }
     }
 

@@ -153,7 +153,7 @@ namespace UnityEngine
             set { localPosition = parentTransform is null ? value : value - parentTransform.position; }
         }
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
 
         public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
 
