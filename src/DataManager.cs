@@ -221,7 +221,6 @@ public static class DataManager
             PlayerStats finalStats = new PlayerStats();
 
             finalStats.level = firebaseStats.level > saveFileStats.level ? firebaseStats.level : saveFileStats.level;
-
             finalStats.damageLevel = firebaseStats.damageLevel > saveFileStats.damageLevel ? firebaseStats.damageLevel : saveFileStats.damageLevel;
             finalStats.healthLevel = firebaseStats.healthLevel > saveFileStats.healthLevel ? firebaseStats.healthLevel : saveFileStats.healthLevel;
             

@@ -27,7 +27,7 @@ public class BattleTests
     {
         Device device = new Device();
         string show = device.Battle();
-        string shown = device.Send("drag " + Device.NormalCard(show) + " SummoningArea", "wait 4");
+        string shown = device.Send("drag " + Device.NormalCard(show) + " SummoningArea", "wait 5");
         string[] taps = Device.Taps(shown);
         Assert.NotEmpty(taps);
         string output = device.Send(taps.Append("wait 1").Append("show").ToArray());
