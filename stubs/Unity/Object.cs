@@ -122,7 +122,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
@@ -155,7 +155,7 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } }
 
-        public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
+        internal Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
