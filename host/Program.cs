@@ -20,6 +20,7 @@ public static class Program
         {
             if (line.Trim().Length > 0) Command(line.Trim());
         }
+        if (!Engine.quitting) Engine.Run(Application.Quit);
     }
 
     static void Command(string line)

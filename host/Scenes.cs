@@ -179,7 +179,7 @@ public static class Scenes
         HealthStickAnimator stick = playerObject.AddComponent<HealthStickAnimator>();
         stick.healthManager = player.healthManager;
         stick.HealthFluid = Renderer(Obj("HealthFluid", playerObject), "HealthFluid").transform;
-        stick.maxY = -100;
+        stick.minY = -100;
         stick.number = Label("PlayerHealth", playerObject, "");
 
         // The enemy stays at the origin so that its card's moves keep exact world positions.
@@ -191,7 +191,8 @@ public static class Scenes
         enemy.cardGameObject = Obj("EnemyCard", enemyObject, 200, 200);
         Renderer(Obj("EnemyBody", enemy.cardGameObject), null);
         Renderer(Obj("EnemyShadow", enemy.cardGameObject), null);
-        enemy.hitGameObject = Obj("EnemyHitSprite", enemyObject, 200, 200);
+        GameObject enemyHit = Obj("EnemyHit", null);
+        enemy.hitGameObject = Obj("EnemyHitSprite", enemyHit, 200, 200);
         Renderer(enemy.hitGameObject, null);
         EnemyHitEvents hitEvents = enemy.hitGameObject.AddComponent<EnemyHitEvents>();
         hitEvents.hud = Label("EnemyDamage", enemy.hitGameObject, "").gameObject;
@@ -202,7 +203,6 @@ public static class Scenes
         };
         Obj("EnemyLifeBar", enemyObject, 200, 320).AddComponent<SimpleLifeBar>().manager = enemy.healthManager;
 
-        GameObject enemyHit = Obj("EnemyHit", null);
         enemyHit.AddComponent<SimpleEnemyHitController>().enemy = enemy.hitGameObject;
         enemyHit.SetActive(false);
 

@@ -225,6 +225,7 @@ public class BattleManager : MonoBehaviour
             // Defense matching the card's attack type is subtracted. The hit screen then shows
             // this final amount.
             damage -= enemy.getDefense(card.Info.AttackType.ToString());
+            damage = damage <0? 0 :damage;
 			Debug.Log("Final damage will be " + damage);
             enemy.receiveDamage(damage);
             enableEnemyHit(damage);
@@ -238,6 +239,7 @@ public class BattleManager : MonoBehaviour
         case CardType.Leech:
             // Leech heals the player by the same post-defense amount the enemy loses.
             damage -= enemy.getDefense(card.Info.AttackType.ToString());
+            damage = damage <0? 0 :damage;
 			player.replenishHealth(damage);
             enemy.receiveDamage(damage);
             enableEnemyHit(damage);

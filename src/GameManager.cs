@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour
             };
 
             //Add the gold corresponding to the level just defeated, show it on the victory window
-            int goldDrop = dropManager.getGoldDropByLevel(battleManager.enemy.level);
+            int goldDrop = dropManager.getGoldDropByLevel(battleManager.enemy.level - 1);
 
             // Gold is added right away, before the window is confirmed.
             ProvisionManager.addGold(goldDrop);

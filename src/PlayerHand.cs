@@ -177,8 +177,9 @@ public class PlayerHand : MonoBehaviour
     }
 
     void BasicAttack(){
-        // Damage is not clamped, so a defense above the attack value gives negative damage.
+        // Clamped so high defense never heals the enemy.
         float damage = BattleManager.Singleton.player.basicAttackDamage - BattleManager.Singleton.enemy.getDefense("physical");
+        damage = damage <0? 0 :damage;
         Debug.Log("Basic Attack Damage: " + BattleManager.Singleton.player.basicAttackDamage + ", Enemy Defense: " + BattleManager.Singleton.enemy.getDefense("physical"));
         
         BattleManager.Singleton.enemy.receiveDamage(damage);

@@ -81,10 +81,10 @@ public class BattleTests
         device.Stop();
 
         Assert.Contains("achievement ACHIEVEMENT_FIRST_BLOOD_ID", output);
-        Assert.Contains("Title: Victory!!\nLineOne: You won 9 Gold\nLineTwo: You have 14 Gold", output);
-        Assert.Matches("EnemyInfo: \\w+ Lvl 2\n(.*\n){3}EnemyLifeBar fill: 1.00", output);
+        Assert.Contains("Title: Victory!!\nLineOne: You won 7 Gold\nLineTwo: You have 12 Gold", output);
+        Assert.Matches("EnemyInfo: \\w+ Lvl 2\n(.*\n){2}EnemyLifeBar fill: 1.00", output);
         Assert.Equal(2, (int)device.SaveFile["level"]);
-        Assert.Equal(14, (int)device.SaveFile["playerEconomy"]["gold"]);
+        Assert.Equal(12, (int)device.SaveFile["playerEconomy"]["gold"]);
     }
 
     [Fact]

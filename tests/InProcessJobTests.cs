@@ -71,14 +71,20 @@ public class InProcessJobTests
         Scene.Frames(60);
         Assert.Equal(place.x, card.transform.position.x, 0);
 
-        // Hit numbers rise and fade.
+        // Hit numbers rise and fade; each hit's number starts low and visible.
         EnemyHitEvents hit = battle.enemy.hitGameObject.GetComponent<EnemyHitEvents>();
-        hit.setDamage(7);
-        Engine.Run(hit.showDamage);
-        Scene.Frames(30);
-        Assert.Equal("7", hit.hud.GetComponent<Text>().text);
-        Assert.True(hit.hud.transform.localPosition.y > 450);
-        Assert.True(hit.hud.GetComponent<Text>().color.a < 1);
+        for (int damage = 7; damage <= 8; damage++)
+        {
+            Engine.Run(() => battle.enableEnemyHit(damage));
+            Scene.Frames(14);
+            Assert.True(hit.hud.transform.localPosition.y < 450);
+            Assert.Equal(1f, hit.hud.GetComponent<Text>().color.a);
+            Scene.Frames(30);
+            Assert.Equal(damage.ToString(), hit.hud.GetComponent<Text>().text);
+            Assert.True(hit.hud.transform.localPosition.y > 450);
+            Assert.True(hit.hud.GetComponent<Text>().color.a < 1);
+            Engine.Run(battle.enableCardGame);
+        }
 
         // Elements glow and jump; Simona flips to the element.
         Engine.Run(battle.enableSimonGame);

@@ -85,6 +85,17 @@ public class RuleTests
         Engine.Run(() => BattleManager.EnemyHitLoad(MakeCard(CardType.Leech, AttackType.magical, 1f)));
         Assert.Equal(50 + 19, player.currentHealth);
         Assert.Equal(51 - 19, enemy.currentHealth);
+
+        // A defense above the damage leaves both sides' health as it is and the hit shows 0.
+        battle.enemy.level = 40;
+        Engine.Run(() => BattleManager.EnemyHitLoad(MakeCard(CardType.Normal, AttackType.physical, 1f)));
+        Engine.Run(() => BattleManager.EnemyHitLoad(MakeCard(CardType.Leech, AttackType.physical, 1f)));
+        Engine.Run(battle.enableCardGame);
+        battle.player.deck.GetComponent<PlayerHand>().InputDisabled = false;
+        Scene.Tap(GameObject.Find("BasicAttack").transform.position);
+        Scene.Frames(15);
+        Assert.Equal((50f + 19, 51f - 19), (player.currentHealth, enemy.currentHealth));
+        Assert.Equal("0", battle.enemy.hitGameObject.GetComponent<EnemyHitEvents>().hud.GetComponent<Text>().text);
     }
 
     [Fact]

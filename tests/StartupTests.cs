@@ -91,6 +91,10 @@ public class StartupTests
         Assert.True(File.Exists(Path.Combine(device.Folder, saveFile)));
 
         device = new Device();
+        device.Run("wait 1");
+        Assert.True(File.Exists(Path.Combine(device.Folder, saveFile)));
+
+        device = new Device();
         device.Start();
         string output = device.Send("wait 1", "key Escape", "show");
         Assert.Contains("Application has quit", output);
