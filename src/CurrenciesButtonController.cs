@@ -35,6 +35,11 @@ public class CurrenciesButtonController : MonoBehaviour {
 		
 	}
 
+	void OnDestroy() {
+		ProvisionManager.OnGoldChanged -= refresh;
+		ProvisionManager.OnEmeraldChanged -= refresh;
+	}
+
 	private void refresh(){
 
 		// Either text may be left unset; both values are read from PlayerPrefs.

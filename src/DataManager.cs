@@ -4,6 +4,7 @@ using Firebase;
 using Firebase.Unity.Editor;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using System;
 using System.IO;
 using DataStructures;
@@ -38,9 +39,8 @@ public static class DataManager
 
         Credential credentials = Firebase.Auth.GoogleAuthProvider.GetCredential(googleIdToken, null);
 
-        // The continuation may run off the main thread, so both callbacks must avoid work that
-        // Unity only allows on the main thread.
-        auth.SignInWithCredentialAsync(credentials).ContinueWith(task =>
+        // The continuation runs on the main thread, as both callbacks use Unity's main-thread API.
+        auth.SignInWithCredentialAsync(credentials).ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -107,7 +107,7 @@ public static class DataManager
        root
         .Child("playersStats")
         .Child( ( gpgsUserId ) )
-        .GetValueAsync().ContinueWith( task => {
+        .GetValueAsync().ContinueWithOnMainThread( task => {
             if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
             {
                 DataSnapshot snapshot = task.Result;
@@ -194,13 +194,13 @@ public static class DataManager
             onFinish(statsToUse);
         };
 
-        // When the read fails only a log line is written, so onFinish is never called on that
-        // path.
+        // When the read fails the saved stats from file are passed on.
         if (isConnected) {
             readPlayerStatsFromFirebase(processPlayerStats,
                 delegate()
                 {
                     Debug.Log("Something failed while synchronizing data");
+                    onFinish(saveFileStats);
                 }
             );
         } else {

@@ -69,6 +69,7 @@ public class ElementController : MonoBehaviour
             {
                 factor = 0;
                 transform.localPosition = originalLocalPos;
+                target = new Vector3(originalLocalPos.x, originalLocalPos.y + jumpHeight, originalLocalPos.z);
                 resetJump = false;
             }
 
@@ -91,8 +92,9 @@ public class ElementController : MonoBehaviour
             if (resetJump)
             {
                 // A reset while descending starts a new full jump, which plays the tap sound
-                // again.
+                // again and lands in place of this descent.
                 yield return StartCoroutine( jump() );
+                yield break;
             }
 
             factor = Mathf.Min(factor + jumpIncrement * Time.deltaTime, 1);

@@ -74,10 +74,10 @@ public class EnemyHitEvents : MonoBehaviour
 
         hud.SetActive(true);
 
-        while (Vector3.Distance(hud.transform.localPosition, positionBeforeDissapear) > 0.0f)
+        while (Vector3.Distance(hud.transform.localPosition, positionBeforeDissapear) > 0.1f)
         {
-            // Moves 10% of the remaining gap each frame; floats eventually reach the target, which
-            // ends the loop.
+            // Moves 10% of the remaining gap each frame, which only approaches the target, so the
+            // loop ends within 0.1 of it.
             hud.transform.localPosition = Vector3.Lerp(hud.transform.localPosition, positionBeforeDissapear, 0.1f);
             hud.transform.localPosition = new Vector3(0, hud.transform.localPosition.y, hud.transform.localPosition.z);
 

@@ -217,10 +217,11 @@ public class GameManager : MonoBehaviour
                 revivePlayer();
                 break;
             case ShowResult.Skipped:
-            // A skipped or failed ad ends the run the same as declining, without the confirm
-            // handler's save and synchronization.
+            // A skipped or failed ad ends the run: the save file is written, with no
+            // synchronization.
             case ShowResult.Failed:
                 Debug.LogWarning("Video was skipped.");
+                DataManager.writePlayerPrefsToSavefile();
                 SceneManager.LoadScene("Start");
                 break;
         }

@@ -139,11 +139,11 @@ public class PlayerHand : MonoBehaviour
         }
         takingCards = true;
         // Draws are staggered half a second apart: 0, 0.5, 1.0 s for three cards.
-        for (int i = 0; i < startingCards && CardsOnDeck.Count > 0; i++)
+        for (int i = 0; i < startingCards && CardsOnDeck.Count > i; i++)
         {
             // Marks the final draw, either the last starting card or the last card left in the
             // deck, so input unlocks after it.
-            if (i == startingCards - 1 || CardsOnDeck.Count == 1)
+            if (i == startingCards - 1 || CardsOnDeck.Count == i + 1)
                 StartCoroutine(TakeCardFromDeck((float)i/2f,true));
             else
                 StartCoroutine(TakeCardFromDeck((float)i/2f,false));

@@ -72,7 +72,7 @@ public class SimonaSimonAnimationController : MonoBehaviour {
 			spriteRenderer.transform.rotation = Quaternion.AngleAxis(newAngle, Vector3.up);
 		
 			// Wait half of the angle to change the image
-			if (spriteRenderer.transform.rotation.eulerAngles.y >= switchSpriteAtAngle && !switchedSprite) {
+			if (newAngle >= switchSpriteAtAngle && !switchedSprite) {
 				spriteRenderer.sprite = spriteTo;
 				switchedSprite = true;
 			}

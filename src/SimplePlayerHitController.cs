@@ -27,6 +27,8 @@ public class SimplePlayerHitController : MonoBehaviour {
 
 		SoundManager.play("player_got_hit");
 
+		// A hit still showing is dropped, so its end does not hide the new one.
+		StopAllCoroutines();
 		StartCoroutine(animateDamage(damage));
 
 	}

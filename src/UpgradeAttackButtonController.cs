@@ -20,6 +20,10 @@ public class UpgradeAttackButtonController : MonoBehaviour {
 		// The values are refreshed whenever the damage level changes.
 		UpgradesStoreManager.OnDamageLevelChanged += UpdateValues;
 	}
+
+	void OnDestroy() {
+		UpgradesStoreManager.OnDamageLevelChanged -= UpdateValues;
+	}
 	
 	private void UpdateValues(){
 		Cost.text = UpgradesStoreManager.getDamageUpgradeCost ().ToString();

@@ -17,6 +17,10 @@ public class UpgradeElemDefButtonController : MonoBehaviour {
 		// The values are refreshed whenever the elemental defense level changes.
 		UpgradesStoreManager.OnElementalDefenseLevelChanged += UpdateValues;
 	}
+
+	void OnDestroy() {
+		UpgradesStoreManager.OnElementalDefenseLevelChanged -= UpdateValues;
+	}
 	
 	private void UpdateValues(){
 		Cost.text = UpgradesStoreManager.getElementalDefenseUpgradeCost ().ToString();

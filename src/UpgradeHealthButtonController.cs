@@ -19,6 +19,10 @@ public class UpgradeHealthButtonController : MonoBehaviour {
 		// The values are refreshed whenever the health level changes.
 		UpgradesStoreManager.OnHealthLevelChanged += UpdateValues;
 	}
+
+	void OnDestroy() {
+		UpgradesStoreManager.OnHealthLevelChanged -= UpdateValues;
+	}
 	
 	private void UpdateValues(){
 		Cost.text = UpgradesStoreManager.getHealthUpgradeCost ().ToString();

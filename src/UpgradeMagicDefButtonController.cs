@@ -17,6 +17,10 @@ public class UpgradeMagicDefButtonController : MonoBehaviour {
 		// The values are refreshed whenever the magical defense level changes.
 		UpgradesStoreManager.OnMagicalDefenseLevelChanged += UpdateValues;
 	}
+
+	void OnDestroy() {
+		UpgradesStoreManager.OnMagicalDefenseLevelChanged -= UpdateValues;
+	}
 	
 	private void UpdateValues(){
 		Cost.text = UpgradesStoreManager.getMagicalDefenseUpgradeCost ().ToString();

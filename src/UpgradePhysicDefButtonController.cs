@@ -20,6 +20,10 @@ public class UpgradePhysicDefButtonController : MonoBehaviour {
 		// The values are refreshed whenever the physical defense level changes.
 		UpgradesStoreManager.OnPhysicalDefenseLevelChanged += UpdateValues;
 	}
+
+	void OnDestroy() {
+		UpgradesStoreManager.OnPhysicalDefenseLevelChanged -= UpdateValues;
+	}
 	
 	private void UpdateValues(){
 		Cost.text = UpgradesStoreManager.getPhysicalDefenseUpgradeCost ().ToString();

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -85,9 +87,15 @@ public class InProcessJobTests
             Assert.True(hit.hud.GetComponent<Text>().color.a < 1);
             Engine.Run(battle.enableCardGame);
         }
+        // The rise of a number ends.
+        IEnumerator rise = hit.runDamageAnimation();
+        int steps = 0;
+        while (rise.MoveNext() && steps < 1000) steps++;
+        Assert.True(steps < 1000);
 
         // Elements glow and jump; Simona flips to the element.
         Engine.Run(battle.enableSimonGame);
+        Scene.Frames(1);
         ElementController element = GameObject.Find("ElementFire").GetComponent<ElementController>();
         SimonaSimonAnimationController simona = GameObject.Find("Simona").GetComponent<SimonaSimonAnimationController>();
         float rest = element.transform.localPosition.y;
@@ -100,6 +108,26 @@ public class InProcessJobTests
         Assert.Equal(180f, simona.spriteRenderer.transform.rotation.eulerAngles.y, 1);
         Scene.Frames(60);
         Assert.Equal(rest, element.transform.localPosition.y);
+
+        // A flip that passes the switch angle within one frame still shows the new element.
+        simona.angularVelocity = 11520f;
+        Engine.Run(() => simona.transitionToSprite("ElementWater"));
+        Scene.Frames(3);
+        Assert.Equal("SimonaWater", simona.spriteRenderer.sprite.name);
+
+        // A tap while the element comes down jumps it again from its rest, no higher than a jump.
+        Engine.Run(() => element.StartCoroutine(element.jump()));
+        Scene.Frames(16);
+        Assert.InRange(element.transform.localPosition.y, rest + 1, rest + element.jumpHeight - 1);
+        Engine.Run(element.resetAndJump);
+        float top = rest;
+        for (int i = 0; i < 60; i++)
+        {
+            Engine.Frame();
+            top = Math.Max(top, element.transform.localPosition.y);
+            if (!element.jumpRunning) Assert.Equal(rest, element.transform.localPosition.y, 3);
+        }
+        Assert.Equal(rest + element.jumpHeight, top, 3);
 
         // The spinner turns.
         GameObject spinner = new GameObject("Spinner");

@@ -39,6 +39,16 @@ public class MenuTests
         Assert.Contains("UpgradeAttackCost: 250", output);
         Assert.Contains("UpgradeAttackLevel: 1", output);
         Assert.Contains("GoldValue: G x 0", output);
+
+        // Once "Start" has opened again, every button still shows its new cost and level.
+        device = new Device();
+        device.Save(Device.Stats(gold: 5000));
+        output = device.Run("wait 1", "click Play", "wait 1", "key Escape", "click OK", "wait 1", "click UpgradeAttack", "click UpgradeHealth", "click UpgradeMagicDef", "click UpgradeElemDef", "click UpgradePhysicDef", "show");
+        Assert.Contains("UpgradeAttackCost: 500\nUpgradeAttackLevel: 2", output);
+        Assert.Contains("UpgradeHealthCost: 500\nUpgradeHealthLevel: 2", output);
+        Assert.Contains("UpgradeMagicDefCost: 250\nUpgradeMagicDefLevel: 1", output);
+        Assert.Contains("UpgradeElemDefCost: 250\nUpgradeElemDefLevel: 1", output);
+        Assert.Contains("UpgradePhysicDefCost: 250\nUpgradePhysicDefLevel: 1", output);
     }
 
     [Fact]

@@ -140,6 +140,22 @@ public class RuleTests
     }
 
     [Fact]
+    public void ADeckShorterThanTheOpeningHandDealsWhatItHasAndUnlocksInput()
+    {
+        BattleManager battle = OpenBattle();
+        Scene.Frames(70);
+        PlayerHand hand = battle.player.deck.GetComponent<PlayerHand>();
+        hand.DiscardCardsOnHand();
+        hand.deck = new Deck { Cards = hand.deck.Cards.Take(2).ToList() };
+        Engine.Run(hand.Deal);
+        Scene.Frames(90);
+        Assert.Equal(2, hand.CardsOnHand.Count);
+        GameObject button = Engine.ActiveObjects().First(go => go.tag == "BasicAttackButton");
+        Scene.Tap(button.transform.position + (Vector3)button.GetComponent<BoxCollider2D>().offset);
+        Assert.True(battle.enemyHit.activeSelf);
+    }
+
+    [Fact]
     public void SimonEndsTheHandOnAWrongTapAndAppliesTheCardOnARightSequence()
     {
         int hits = 0, handsEnded = 0;

@@ -76,6 +76,12 @@ public class StartupTests
         Assert.Contains("GoldValue: G x 15", output);
         Assert.Equal(15, (int)device.Tree["playersStats"]["g42"]["playerEconomy"]["gold"]);
         Assert.Equal("ann@example.com", (string)device.Tree["playersStats"]["g42"]["playerInfo"]["email"]);
+
+        // A failed read keeps the save file's copy and still opens "Start".
+        device.WriteTree("not json");
+        output = device.Run("wait 1", "show");
+        Assert.Contains("Something failed while synchronizing data", output);
+        Assert.Contains("GoldValue: G x 15", output);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
-// Stand-in for Firebase Auth and the Firebase app (Firebase, Firebase.Auth, Firebase.Unity.Editor),
-// a sign-in service: it signs in the account that Google Play's stand-in gave the token to.
+// Stand-in for Firebase Auth and the Firebase app (Firebase, Firebase.Auth, Firebase.Unity.Editor,
+// Firebase.Extensions), a sign-in service: it signs in the account that Google Play's stand-in gave
+// the token to.
 using System;
 using System.Threading.Tasks;
 using GooglePlayGames;
@@ -10,6 +11,18 @@ namespace Firebase
     {
         public static FirebaseApp DefaultInstance { get; } = new FirebaseApp();
         internal string databaseUrl;
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        // Runs the continuation on the main thread, in the frame after the task ends.
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(continuation, UnityEngine.Engine.scheduler);
+        }
     }
 }
 

@@ -41,10 +41,13 @@ namespace Firebase.Database
             return Task.CompletedTask;
         }
 
+        // Faulted, as a failed read is, when the tree can't be read.
         public Task<DataSnapshot> GetValueAsync()
         {
             string file = FirebaseDatabase.File;
-            JsonNode node = System.IO.File.Exists(file) ? JsonNode.Parse(System.IO.File.ReadAllText(file)) : null;
+            JsonNode node;
+            try { node = System.IO.File.Exists(file) ? JsonNode.Parse(System.IO.File.ReadAllText(file)) : null; }
+            catch (System.Text.Json.JsonException e) { return Task.FromException<DataSnapshot>(e); }
             foreach (string name in path) node = (node as JsonObject)?[name];
             return Task.FromResult(new DataSnapshot(node));
         }

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine.Events;
 
@@ -20,7 +21,8 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static readonly LoopScheduler scheduler = new LoopScheduler();
+        internal static readonly LoopScheduler scheduler = new LoopScheduler();
+        internal static Thread mainThread;
         static bool building;
         internal static string pendingScene;
         internal static int frame;
@@ -54,10 +56,12 @@ namespace UnityEngine
             Input.keyUp = keyUp;
         }
 
-        // Runs game code under the loop's scheduler, so that Task continuations come back to the loop.
+        // Runs game code on the loop's thread. As in Unity, a Task continuation that names no scheduler
+        // runs on the thread pool; Firebase's ContinueWithOnMainThread brings it back to the loop.
         public static void Run(Action action)
         {
-            Task task = new Task(action);
+            mainThread = Thread.CurrentThread;
+            Task task = new Task(action, TaskCreationOptions.HideScheduler);
             task.RunSynchronously(scheduler);
             if (task.Exception != null) LogException(task.Exception.InnerException);
         }
@@ -295,7 +299,7 @@ namespace UnityEngine
             return value;
         }
 
-        sealed class LoopScheduler : TaskScheduler
+        internal sealed class LoopScheduler : TaskScheduler
         {
             readonly List<Task> queue = new List<Task>();
 

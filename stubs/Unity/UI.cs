@@ -43,8 +43,19 @@ namespace UnityEngine.UI
 
     public sealed class Text : Component
     {
-        public string text = "";
+        string shown = "";
         public Color color = new Color(0, 0, 0, 1);
+
+        // As in Unity, changing the text of a destroyed Text throws.
+        public string text
+        {
+            get { return shown; }
+            set
+            {
+                if (destroyed && shown != value) throw new System.InvalidOperationException("The object of type 'Text' has been destroyed but you are still trying to access it.");
+                shown = value;
+            }
+        }
     }
 
     public sealed class Button : Component
