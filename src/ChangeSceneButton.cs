@@ -10,7 +10,7 @@ public class ChangeSceneButton : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        (GetComponent<Button>() as Button).onClick.AddListener(ChangeScene);
+        GetComponent<Button>().onClick.AddListener(ChangeScene);
     }
     void ChangeScene()
     {

@@ -85,7 +85,7 @@ public class CurrenciesTabsController : MonoBehaviour {
 				string productId = consumableEmeraldSkus[i];
 				ProductMetadata metaData = storeManager.getProductMetadata(productId);
 
-				GameObject newButton = Instantiate(emeraldConsumableButton, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject newButton = Instantiate(emeraldConsumableButton, Vector3.zero, Quaternion.identity);
 				// The third part of the id after splitting on dots is shown as the emerald amount,
 				// so every id needs at least two dots.
 				newButton.GetComponentsInChildren<UnityEngine.UI.Text>() [0].text = "E x "+consumableEmeraldSkus [i].Split ('.')[2];
@@ -105,11 +105,11 @@ public class CurrenciesTabsController : MonoBehaviour {
 		
 		for (int i=0; i < consumableGoldPurchaseCosts.Count; i++){
 			int emeraldAmount = consumableGoldPurchaseCosts[i];
-			GameObject newButton = Instantiate(goldConsumableButton, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject newButton = Instantiate(goldConsumableButton, Vector3.zero, Quaternion.identity);
 
 			// The gold shown for each button comes from the store manager, using the bounty at the
 			// same index.
-			float goldAmount = storeManager.getGoldToPurchaseForBounty( (int) consumableGoldBounties[i]);
+			float goldAmount = storeManager.getGoldToPurchaseForBounty( consumableGoldBounties[i]);
 
 			newButton.GetComponentsInChildren<UnityEngine.UI.Text>() [0].text = "G x "+goldAmount.ToString();
 			newButton.GetComponentsInChildren<UnityEngine.UI.Text>() [1].text = "E"+emeraldAmount.ToString();

@@ -156,9 +156,7 @@ public static class DataManager
     public static PlayerStats readPlayerStatsFromSavefile()
     {
         if (File.Exists(Application.persistentDataPath + "/playerStats.dat")) {
-            PlayerStats playerStats = JsonUtility.FromJson<PlayerStats>(File.ReadAllText(Application.persistentDataPath + "/playerStats.dat"));
-
-            return playerStats;
+            return JsonUtility.FromJson<PlayerStats>(File.ReadAllText(Application.persistentDataPath + "/playerStats.dat"));
         }
         else
         {
@@ -274,8 +272,7 @@ public static class DataManager
     public static int getEpochTimestamp() {
         DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
         // Whole seconds since the Unix epoch in UTC; the cast to int truncates fractions.
-        int cur_time = (int) (System.DateTime.UtcNow - epochStart).TotalSeconds;
-        return cur_time;
+        return (int) (System.DateTime.UtcNow - epochStart).TotalSeconds;
     }
 
     public static bool databaseHasBeenInitialized()

@@ -15,8 +15,7 @@ public class DropManager : MonoBehaviour
     public int getGoldDropByLevel(int level)
     {
         // Rounded up, e.g. level 3 gives 4 + 7.5 = 11.5, so 12 gold.
-        int goldDrop = (int)Mathf.Ceil(4f + 2.5f * level);
-        return goldDrop;
+        return (int)Mathf.Ceil(4f + 2.5f * level);
     }
 
 }

@@ -138,9 +138,8 @@ public class EnemyFactory : ScriptableObject
     public static char getRandomVowel()
     {
         char[] vocales = { 'a', 'e', 'i', 'o', 'u' };
-        // The int Range excludes its upper bound, giving indices 0 to 4; the rounding changes
-        // nothing.
-        return vocales[(int)Mathf.Round(UnityEngine.Random.Range(0, vocales.Length))];
+        // The int Range excludes its upper bound, giving indices 0 to 4.
+        return vocales[UnityEngine.Random.Range(0, vocales.Length)];
     }
 
     public static Color getRandomColor()

@@ -144,9 +144,9 @@ public class PlayerHand : MonoBehaviour
             // Marks the final draw, either the last starting card or the last card left in the
             // deck, so input unlocks after it.
             if (i == startingCards - 1 || CardsOnDeck.Count == i + 1)
-                StartCoroutine(TakeCardFromDeck((float)i/2f,true));
+                StartCoroutine(TakeCardFromDeck(i/2f,true));
             else
-                StartCoroutine(TakeCardFromDeck((float)i/2f,false));
+                StartCoroutine(TakeCardFromDeck(i/2f,false));
         }
         InputDisabled = false;
     }
@@ -198,7 +198,6 @@ public class PlayerHand : MonoBehaviour
 
     void UpdateCardsOnHandTargetPostion()
     {
-        float space = horizontalSpace / 2f;
         for (int i = 0; i < CardsOnHand.Count; i++)
         {
             // Centers the row on this transform: with 3 cards and spacing 4, offsets are -4, 0, 4.

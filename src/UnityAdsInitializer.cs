@@ -12,12 +12,11 @@ public class UnityAdsInitializer : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        string gameId = androidGameId;
         // Initializes only once, and only on platforms that support ads.
         if (Advertisement.isSupported && !Advertisement.isInitialized)
         {
             Debug.Log("Initialize Ads Engine");
-            Advertisement.Initialize(gameId, testMode);
+            Advertisement.Initialize(androidGameId, testMode);
         }
     }
 }
