@@ -167,9 +167,9 @@ public class BattleManager : MonoBehaviour
         float defense = 0;
         // An attack type not listed here leaves defense at zero.
         switch (enemy.attackType){
-        case "physical": defense = UpgradesStoreManager.getPhysicalDefense(); break;
-        case "magical": defense = UpgradesStoreManager.getMagicalDefense(); break;
-        case "elemental": defense = UpgradesStoreManager.getElementalDefense(); break;
+        case Character.ATTACK_TYPE_PHYSICAL: defense = UpgradesStoreManager.getPhysicalDefense(); break;
+        case Character.ATTACK_TYPE_MAGICAL: defense = UpgradesStoreManager.getMagicalDefense(); break;
+        case Character.ATTACK_TYPE_ELEMENTAL: defense = UpgradesStoreManager.getElementalDefense(); break;
         }
         
 

@@ -36,7 +36,7 @@ public class Card : MonoBehaviour
     public void Summon()
     {
         Summoned = true;
-        TargetPosition = new Vector3(0,0,0);
+        TargetPosition = Vector3.zero;
         anim.SetTrigger("Activate");
         BattleManager.Singleton.PlayCard(this, 1.0f);
     }

@@ -7,7 +7,7 @@ public abstract class Character : MonoBehaviour
 {
 
     /// <summary>
-    /// These strings must match the cases in BattleManager.OnEnemyHitPlayer.
+    /// The attack types that EnemyFactory gives enemies at random.
     /// </summary>
     public static string[] availableAttackTypes = { ATTACK_TYPE_PHYSICAL, ATTACK_TYPE_MAGICAL, ATTACK_TYPE_ELEMENTAL };
     public const string ATTACK_TYPE_PHYSICAL = "physical";

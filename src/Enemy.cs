@@ -23,7 +23,7 @@ public class Enemy : Character
         this.gameObject.tag = "Enemy";
     }
 
-    public void initialize(string name, Color tint, string attackType = "physical")
+    public void initialize(string name, Color tint, string attackType = Character.ATTACK_TYPE_PHYSICAL)
     {
         this.attackType = attackType;
         // Health grows with level, e.g. level 4 gives round(48 + 12 + 4) = 64.

@@ -11,7 +11,7 @@ public class EnemyDescription
     public Color Tint;
 
     public string Name;
-    public string attackType = "physical";
+    public string attackType = Character.ATTACK_TYPE_PHYSICAL;
     public float Health;
     public ENEMY_TYPE EnemyType;
 
@@ -79,7 +79,7 @@ public class EnemyFactory : ScriptableObject
         }
     }
 
-    static private EnemyDescription CreatePoring(int level, string attackType = "physical")
+    static private EnemyDescription CreatePoring(int level, string attackType = Character.ATTACK_TYPE_PHYSICAL)
     {
         var poring = getEnemyDescription(ENEMY_TYPE.Poring);
         poring.attackType = attackType;
@@ -90,7 +90,7 @@ public class EnemyFactory : ScriptableObject
         return poring;
     }
 
-    static private EnemyDescription CreateCubito(int level, string attackType = "physical")
+    static private EnemyDescription CreateCubito(int level, string attackType = Character.ATTACK_TYPE_PHYSICAL)
     {
         var poring = getEnemyDescription(ENEMY_TYPE.Cubito);
         poring.attackType = attackType;
@@ -100,7 +100,7 @@ public class EnemyFactory : ScriptableObject
         return poring;
     }
 
-    static private EnemyDescription CreateTrinomio(int level, string attackType = "physical")
+    static private EnemyDescription CreateTrinomio(int level, string attackType = Character.ATTACK_TYPE_PHYSICAL)
     {
         var poring = getEnemyDescription(ENEMY_TYPE.Trinomio);
         poring.attackType = attackType;
@@ -110,7 +110,7 @@ public class EnemyFactory : ScriptableObject
         return poring;
     }
 
-    static private EnemyDescription CreateRombin(int level, string attackType = "physical")
+    static private EnemyDescription CreateRombin(int level, string attackType = Character.ATTACK_TYPE_PHYSICAL)
     {
         var poring = getEnemyDescription(ENEMY_TYPE.Rombin);
         poring.attackType = attackType;

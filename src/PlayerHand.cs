@@ -178,9 +178,9 @@ public class PlayerHand : MonoBehaviour
 
     void BasicAttack(){
         // Clamped so high defense never heals the enemy.
-        float damage = BattleManager.Singleton.player.basicAttackDamage - BattleManager.Singleton.enemy.getDefense("physical");
+        float damage = BattleManager.Singleton.player.basicAttackDamage - BattleManager.Singleton.enemy.getDefense(Character.ATTACK_TYPE_PHYSICAL);
         damage = damage <0? 0 :damage;
-        Debug.Log("Basic Attack Damage: " + BattleManager.Singleton.player.basicAttackDamage + ", Enemy Defense: " + BattleManager.Singleton.enemy.getDefense("physical"));
+        Debug.Log("Basic Attack Damage: " + BattleManager.Singleton.player.basicAttackDamage + ", Enemy Defense: " + BattleManager.Singleton.enemy.getDefense(Character.ATTACK_TYPE_PHYSICAL));
         
         BattleManager.Singleton.enemy.receiveDamage(damage);
         BattleManager.Singleton.enableEnemyHit(damage);
