@@ -13,10 +13,10 @@ public class CardPool
     public static GameObject CreateCard(CardInfo Info, Vector3 Position, float Rotation, bool Flipped, int Layer)
     {
         CreatePool();
-        GameObject Card = getCard();
-        Card.SetActive(true);
-        Card.transform.position = Position;
-        Card script = Card.GetComponent<Card>();
+        GameObject card = getCard();
+        card.SetActive(true);
+        card.transform.position = Position;
+        Card script = card.GetComponent<Card>();
         script.Info = Info;
         script.cardSkin.Refresh(Info);
         // The sorting layer is named from the index, e.g. Layer 2 gives "Card2". That layer must
@@ -29,10 +29,10 @@ public class CardPool
             script.FaceUp();
         }
         // Unparented from the inactive container so the card becomes visible.
-        Card.transform.SetParent(null);
+        card.transform.SetParent(null);
         script.Layer = Layer;
         script.ResetLayer();
-        return Card;
+        return card;
     }
 
     public static void ReturnCard(GameObject card)

@@ -92,32 +92,32 @@ public class EnemyFactory : ScriptableObject
 
     static private EnemyDescription CreateCubito(int level, string attackType = Character.ATTACK_TYPE_PHYSICAL)
     {
-        var poring = getEnemyDescription(ENEMY_TYPE.Cubito);
-        poring.attackType = attackType;
-        poring.Name = attackType[0].ToString().ToUpper()+getRandomVowel()+"cubing";
-        poring.Tint = getRandomColor();
-        poring.Health = getHealthForLevel(level);
-        return poring;
+        var cubito = getEnemyDescription(ENEMY_TYPE.Cubito);
+        cubito.attackType = attackType;
+        cubito.Name = attackType[0].ToString().ToUpper()+getRandomVowel()+"cubing";
+        cubito.Tint = getRandomColor();
+        cubito.Health = getHealthForLevel(level);
+        return cubito;
     }
 
     static private EnemyDescription CreateTrinomio(int level, string attackType = Character.ATTACK_TYPE_PHYSICAL)
     {
-        var poring = getEnemyDescription(ENEMY_TYPE.Trinomio);
-        poring.attackType = attackType;
-        poring.Name = attackType[0].ToString().ToUpper() + getRandomVowel() + "tring";
-        poring.Tint = getRandomColor();
-        poring.Health = getHealthForLevel(level);
-        return poring;
+        var trinomio = getEnemyDescription(ENEMY_TYPE.Trinomio);
+        trinomio.attackType = attackType;
+        trinomio.Name = attackType[0].ToString().ToUpper() + getRandomVowel() + "tring";
+        trinomio.Tint = getRandomColor();
+        trinomio.Health = getHealthForLevel(level);
+        return trinomio;
     }
 
     static private EnemyDescription CreateRombin(int level, string attackType = Character.ATTACK_TYPE_PHYSICAL)
     {
-        var poring = getEnemyDescription(ENEMY_TYPE.Rombin);
-        poring.attackType = attackType;
-        poring.Name = attackType[0].ToString().ToUpper() + getRandomVowel() + "bing";
-        poring.Tint = getRandomColor();
-        poring.Health = getHealthForLevel(level);
-        return poring;
+        var rombin = getEnemyDescription(ENEMY_TYPE.Rombin);
+        rombin.attackType = attackType;
+        rombin.Name = attackType[0].ToString().ToUpper() + getRandomVowel() + "bing";
+        rombin.Tint = getRandomColor();
+        rombin.Health = getHealthForLevel(level);
+        return rombin;
     }
 
     static EnemyDescription getEnemyDescription(ENEMY_TYPE type){

@@ -8,7 +8,6 @@ when it is found in the scene where it is attached to.
 
 public class EscapeToMainMenu : MonoBehaviour
 {
-    public delegate void EmptyDelegate();
     public EmptyDelegate OnLeave;
 
     public EscapeToMainMenu()

@@ -16,9 +16,9 @@ public class HandPreviewer : MonoBehaviour
         for (int n = 0; n < Hand.startingCards; n++)
         {
             // Centres the row: e.g. 3 cards 2 units apart give offsets -2, 0 and 2.
-            float i = n * Hand.horizontalSpace - ((Hand.startingCards * Hand.horizontalSpace) / 2) + (Hand.horizontalSpace / 2f);
+            float offset = n * Hand.horizontalSpace - ((Hand.startingCards * Hand.horizontalSpace) / 2) + (Hand.horizontalSpace / 2f);
 
-            Gizmos.DrawWireCube(transform.position + Vector3.right * i,new Vector3(1.2f * GizmoSize, 1.8f * GizmoSize, 0));
+            Gizmos.DrawWireCube(transform.position + Vector3.right * offset,new Vector3(1.2f * GizmoSize, 1.8f * GizmoSize, 0));
         }
     }
 }

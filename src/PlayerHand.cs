@@ -201,8 +201,8 @@ public class PlayerHand : MonoBehaviour
         for (int i = 0; i < CardsOnHand.Count; i++)
         {
             // Centers the row on this transform: with 3 cards and spacing 4, offsets are -4, 0, 4.
-            float value = i * horizontalSpace - CardsOnHand.Count * horizontalSpace / 2f + horizontalSpace / 2f;
-            CardsOnHand[i].GetComponent<Card>().TargetPosition = new Vector3(transform.position.x + value, transform.position.y, transform.position.z);
+            float offset = i * horizontalSpace - CardsOnHand.Count * horizontalSpace / 2f + horizontalSpace / 2f;
+            CardsOnHand[i].GetComponent<Card>().TargetPosition = new Vector3(transform.position.x + offset, transform.position.y, transform.position.z);
         }
     }
 

@@ -24,10 +24,10 @@ public static class UpgradesStoreManager
     /// </summary>
     public static bool Upgrade(string power)
     {
-        int level = getUpgradeCost(PlayerPrefs.GetInt(power));
-        if (PlayerPrefs.GetInt("gold") >= level)
+        int cost = getUpgradeCost(PlayerPrefs.GetInt(power));
+        if (PlayerPrefs.GetInt("gold") >= cost)
         {
-            ProvisionManager.setGold(PlayerPrefs.GetInt("gold") - level);
+            ProvisionManager.setGold(PlayerPrefs.GetInt("gold") - cost);
             PlayerPrefs.SetInt(power, PlayerPrefs.GetInt(power) + 1);
             DataManager.writePlayerPrefsToSavefile();
             return true;
