@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 9 to 15 and 17: the battle, played through the start.</summary>
+/// <summary>The battle and its sounds, played through the start.</summary>
 public class BattleTests
 {
     [Fact]

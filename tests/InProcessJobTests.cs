@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7 (a paid purchase), 20, 21 and 22, which no typed command reaches whole.</summary>
+/// <summary>A paid purchase, TinyGameManager, CheckStorage and what moves on screen, which no typed command reaches whole.</summary>
 public class InProcessJobTests
 {
     [Fact]

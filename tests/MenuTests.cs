@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 4 to 8 and 19: the "Start" scene's level select, upgrades and currency shop.</summary>
+/// <summary>The "Start" scene's level select, upgrades, currency shop and scene button.</summary>
 public class MenuTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Job 16: the settings window of the battle.</summary>
+/// <summary>The settings window of the battle.</summary>
 public class SettingsTests
 {
     [Fact]

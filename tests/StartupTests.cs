@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>Jobs 1 to 3 and 18: start-up with and without an account, saving, ads.</summary>
+/// <summary>Start-up with and without an account, saving, ads.</summary>
 public class StartupTests
 {
     const string Account = "g42,ann@example.com,Ann";
