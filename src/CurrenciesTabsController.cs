@@ -109,13 +109,13 @@ public class CurrenciesTabsController : MonoBehaviour {
 
 			// The gold shown for each button comes from the store manager, using the bounty at the
 			// same index.
-			float goldAmount = storeManager.getGoldToPurchaseForBounty( consumableGoldBounties[i]);
+			int goldAmount = storeManager.getGoldToPurchaseForBounty( consumableGoldBounties[i]);
 
 			newButton.GetComponentsInChildren<UnityEngine.UI.Text>() [0].text = "G x "+goldAmount.ToString();
 			newButton.GetComponentsInChildren<UnityEngine.UI.Text>() [1].text = "E"+emeraldAmount.ToString();
 			newButton.transform.SetParent (consumablePanel.transform, false);
 			// The lambda captures this iteration's gold and emerald amounts.
-			newButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => { storeManager.buyGoldWithEmeralds((int) goldAmount,emeraldAmount); });
+			newButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => { storeManager.buyGoldWithEmeralds(goldAmount,emeraldAmount); });
 
 		}
 	}
